@@ -30,6 +30,7 @@ public class SceneMngr : MonoBehaviour {
 			LoadScene (initialScene);
 		} else {
 			currentScene = SceneManager.GetSceneAt (1);
+			currentSceneBuildIndex = currentScene.buildIndex;
 			SceneManager.SetActiveScene (currentScene);
 
 		}
