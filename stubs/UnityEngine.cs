@@ -148,7 +148,6 @@ namespace UnityEngine {
 		}
 
 		internal void SetParent (Transform p) {
-			parent?.children.Remove (this);
 			parent = p;
 			p?.children.Add (this);
 		}
