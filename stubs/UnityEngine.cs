@@ -239,13 +239,13 @@ namespace UnityEngine {
 			objects.Clear ();
 			routines.Clear ();
 			paused = false;
-			Time.frameCount = Time.played = Time.loadedAt = 0;
+			Time.frameCount = Time.played = 0;
 			Input.mouseHeld = false;
 			Input.mousePosition = new Vector3 ();
 			Input.touches = new Touch[0];
 			Screen.width = 800;
 			Screen.height = 600;
-			SceneManager.Reset ();
+			SceneManager.LoadScene (0, LoadSceneMode.Single);
 		}
 	}
 }
@@ -274,12 +274,6 @@ namespace UnityEngine.SceneManagement {
 	public static class SceneManager {
 		static List<int> open = new List<int> { 0 };
 		static int active;
-
-		internal static void Reset () {
-			open.Clear ();
-			open.Add (0);
-			active = 0;
-		}
 
 		public static int sceneCount => open.Count;
 		public static Scene GetSceneAt (int n) => new Scene (open[n]);
